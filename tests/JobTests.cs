@@ -178,7 +178,8 @@ public class JobTests : AnalyzerTestBase
             Assert.Equal(0x1A1234u, Reg(analyzer.DAC_RAM_address));
 
             analyzer.RfTriggerDac_Initial();
-            Assert.Equal(0x380001u, Reg(analyzer.RFTriggerDac_address));
+            Assert.Equal(0x30000Fu, Reg(analyzer.RFTriggerDac_address));
+            Assert.Equal(0x1A1234u, Reg(analyzer.DAC_RAM_address));
             Register_Analyzer.RfTriggerDacValue[1] = 0x55;
             analyzer.RfTriggerDac_Write();
             Assert.Equal(0x55u, Reg(analyzer.RFTriggerDac_address));

@@ -235,6 +235,7 @@ public class RuleTests : AnalyzerTestBase
         Assert.Equal(7, table.compensation(250));
         Assert.Equal(2, table.compensation(6100));
         Assert.Equal(6, table.vcoattcompensation(250));
+        Assert.Equal(6, table.vcoattcompensation(260));
         Assert.Throws<Exception>(() => table.compensation(199));
         Assert.Throws<Exception>(() => table.vcoattcompensation(6101));
     }

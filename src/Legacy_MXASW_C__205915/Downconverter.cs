@@ -146,6 +146,8 @@ namespace Agilent.NPIM943X.Downconverter
                 else
                     low = mid + 1;
             }
+            if (freq < outputfreq[mid])
+                mid = mid - 1;
             return vcoatt[mid];
 
         }

@@ -1029,7 +1029,7 @@
                 }
                 Write_Data(SendOut_String_Mask, Send_Mask_address);
                 Write_Data(SendOut_String_Command, Command_Reg_address);
-                Write_Data(SendOut_End, DAC_RAM_address);
+                Write_Data(SendOut_End, RFTriggerDac_address);
                 if (TriggerOrInstantMode == true)
                 {
                     Write_Data(Reset_Trigger, Command_Reg_address);

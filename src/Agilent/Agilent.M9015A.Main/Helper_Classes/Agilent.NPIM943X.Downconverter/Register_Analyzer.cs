@@ -536,11 +536,11 @@
                 int REG2 = 0x400000;
                 string SendOut_Data = "";
                 int CPT = CPI;
-                int CSM = (int)MAX_CONTROLS_NUM;
+                int CSM = 100;
 
                 REG2 = REG2 | (CPI << 7);
                 REG2 = REG2 | (CPT << 0);
-                REG2 = REG2 | (CSM << LPF_6_0_bit);
+                REG2 = REG2 | (CSM << 14);
                 REG2 = REG2 | (MUX << 23);
                 SendOut_Data = ComLODataHMC(LO_WRITE, 0x09, REG2);
 
@@ -674,9 +674,9 @@
                 }
                 if( fftemp < 1750 )
                 {
-                    LO2_PLL_value[3] = MAX_CONTROLS_NUM;
+                    LO2_PLL_value[3] = 100;
                     LO2_PLL_value[4] = 0;
-                    LO2_PLL_value[9] = MAX_CONTROLS_NUM;
+                    LO2_PLL_value[9] = 100;
                 }
                 else if ( fftemp >= 1750 && fftemp < 2000 )
                 {
@@ -742,7 +742,7 @@
                     SendOut_Data[1] = ComLODataHMC(LO_WRITE, 0x05, 2200);
                 }
                 btrim = h & 0x3F; 
-                othersetting = (swvco << 15) + (acb << 13) + (btrim << 7) + DAC_DATA_LENGTH;
+                othersetting = (swvco << 15) + (acb << 13) + (btrim << 7) + 16;
                 SendOut_Data[0] = ComLODataHMC(LO_WRITE, 0x05, othersetting); 
                 for (int i = 0; i < SendOut_Data.Length; i++)
                 {
@@ -777,11 +777,11 @@
                 string Send_Trigger = "00000002";
                 Write_Data(Send_Trigger, Send_Mask_address);
                 int CPT = (int)LO2_PLL_value[9];
-                int CSM = (int)MAX_CONTROLS_NUM;
+                int CSM = 100;
 
                 REG2 = REG2 | (CPI << 7);
                 REG2 = REG2 | (CPT << 0);
-                REG2 = REG2 | (CSM << LPF_6_0_bit);
+                REG2 = REG2 | (CSM << 14);
                 REG2 = REG2 | (MUX << 23);
 
                 SendOut_Data = ComLODataHMC(LO_WRITE, 0x09, REG2);
@@ -851,7 +851,7 @@
                     LO2_PLL_value[0] = (decimal)tempdata;
                     myLOcal.outputfreq[i] = (int)tempdata;
                     LO2_PLL_Output_set();
-                    LO2_PLL_value[5] = DAC_DATA_LENGTH;
+                    LO2_PLL_value[5] = 0x10;
                     string freqdata = LO2_PLL_Read();
                     myLOcal.freq_comp[i] = Convert.ToInt32(freqdata, 16);
                     tempdata = tempdata + myLOcal.freqstep;
@@ -897,7 +897,7 @@
                 long regNum = StepCal_Select[StepCal_Select_Num];
                 regNum = regNum << CAL_CLK_EN_LENGTH;
                 regNum = CAL_CLK_EN[CAL_CLK_EN_Num] + regNum;
-                string SendOut_String = System.Convert.ToString(regNum, DAC_DATA_LENGTH);
+                string SendOut_String = System.Convert.ToString(regNum, 16);
                 Write_Data(SendOut_String, RfCalPeriod_address);
             }
             public void RfAtten_Write()
@@ -923,7 +923,7 @@
                 regNum = regNum << AT3_LENGTH;
                 regNum = AT3 + regNum;
 
-                string SendOut_String = System.Convert.ToString(regNum, DAC_DATA_LENGTH);
+                string SendOut_String = System.Convert.ToString(regNum, 16);
                 Write_Data(SendOut_String, RfAtten_address);
             }
             public void RfControl_Write()
@@ -968,7 +968,7 @@
                 regNum = regNum << PRE_SEL_1_2_LENGTH;
                 regNum = PRE_SEL_1_2[PRE_SEL_1_2_Num] + regNum;
 
-                string SendOut_String = System.Convert.ToString(regNum, DAC_DATA_LENGTH);
+                string SendOut_String = System.Convert.ToString(regNum, 16);
                 Write_Data(SendOut_String, RfControl_address);
             }
             public void DAC_Initial()
@@ -1005,7 +1005,7 @@
                 regNum = regNum << DAC_DATA_LENGTH;
                 regNum = (long)DAC_value[DAC_Num] + regNum;
 
-                string SendOut_String = System.Convert.ToString(regNum, DAC_DATA_LENGTH);
+                string SendOut_String = System.Convert.ToString(regNum, 16);
                 Write_Data(SendOut_String, DAC_RAM_address);    
                 if (TriggerOrInstantMode == true)
                 {
@@ -1043,7 +1043,7 @@
                 Write_Data(SendOut_String_Mask, Send_Mask_address);
                 Write_Data(DAC_COMMAND_RAM, Command_Reg_address);
                 long regNum = (long)RfTriggerDacValue[1];
-                string SendOut_String = System.Convert.ToString(regNum, DAC_DATA_LENGTH);
+                string SendOut_String = System.Convert.ToString(regNum, 16);
                 Write_Data(SendOut_String, RFTriggerDac_address);
                 if (TriggerOrInstantMode == true)
                 {
@@ -1053,9 +1053,9 @@
             public double RfTriggerOut_read()
             {
                 string ReadResult = Read_Data(Status_Reg_address);
-                int Statusreg_int = System.Convert.ToInt32(ReadResult, DAC_DATA_LENGTH);
-                int TriggerOut_int = Statusreg_int & DAC_DATA_LENGTH;
-                if (TriggerOut_int == DAC_DATA_LENGTH)
+                int Statusreg_int = System.Convert.ToInt32(ReadResult, 16);
+                int TriggerOut_int = Statusreg_int & 0x10;
+                if (TriggerOut_int == 0x10)
                     return 1;
                 else
                     return 0;
@@ -1064,7 +1064,7 @@
             {
                 double abusval = ABUS_Read_Voltage();
                 string returnstr;
-                if (ABUS_Select == DAC_DATA_LENGTH || ABUS_Select == 39)
+                if (ABUS_Select == 16 || ABUS_Select == 39)
                 {
                     abusval = (abusval - 0.5) * 100;
                     returnstr = string.Format("{0,9:F3}", abusval) + " Degree";
@@ -1126,7 +1126,7 @@
                 tempreg = tempreg << 4;
                 tempreg = tempreg + ADC_DIV;
 
-                SendOut_String = System.Convert.ToString(tempreg, DAC_DATA_LENGTH);
+                SendOut_String = System.Convert.ToString(tempreg, 16);
                 Write_Data(SendOut_String, ABUS_Control_address);
 
                 mydebug.Write_Data(Reset_Trigger, mydebug.Command_Reg_address);
@@ -1144,7 +1144,7 @@
                             break;
                         }
                     }
-                    Thread.Sleep(MAX_CONTROLS_NUM);
+                    Thread.Sleep(100);
                 }
                 if (ReadOutSuccess == 0)
                 {
@@ -2386,7 +2386,7 @@
                 temp2 |= LO_Address << 25;
                 temp2 |= Data << 1;
                 temp2 |= didnotcare;
-                string s = System.Convert.ToString(temp2, DAC_DATA_LENGTH);
+                string s = System.Convert.ToString(temp2, 16);
                 return s;
             }
             private byte[] String_To_DataBuffer(string DataBuffer_string, int Register_Address, int Read_Write_Flag)
@@ -2405,14 +2405,14 @@
                 if ((DataBuffer_string != "") && (Read_Write_Flag == WRITE_Flag))
                 {
                     byte[] DataBuffer;
-                    if (DataBuffer_string.Length > DAC_DATA_LENGTH / 2)
+                    if (DataBuffer_string.Length > REGISTER_BYTE_LENGTH * 2)
                     {
                         MessageBox.Show("Input Data is not matched with Bit_length");
                         DataBuffer = new byte[1];
                         return DataBuffer;
                     }
-                    temp = temp << DAC_DATA_LENGTH * 2;
-                    temp = (long)(temp + (System.Convert.ToInt64(DataBuffer_string, DAC_DATA_LENGTH)));
+                    temp = temp << REGISTER_BYTE_LENGTH * 8;
+                    temp = (long)(temp + (System.Convert.ToInt64(DataBuffer_string, 16)));
                     DataBuffer = new byte[DATABUFFER_BYTE_LENGTH];
                     temp <<= 3;
 

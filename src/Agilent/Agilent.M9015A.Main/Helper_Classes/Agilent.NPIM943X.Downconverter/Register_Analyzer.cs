@@ -1014,21 +1014,19 @@
             }
             public void RfTriggerDac_Initial()
             {
-                string SendOut_String_Mask = DAC_MASK;
-                string SendOut_String_Command = DAC_COMMAND_RAM;
                 string Reset_Trigger = "00000001";
                 string SendOut_String1 = "00380001";
                 string SendOut_End = "0030000F";
 
-                Write_Data(SendOut_String_Mask, Send_Mask_address);
-                Write_Data(SendOut_String_Command, Command_Reg_address);
+                Write_Data(DAC_MASK, Send_Mask_address);
+                Write_Data(DAC_COMMAND_RAM, Command_Reg_address);
                 Write_Data(SendOut_String1, RFTriggerDac_address);
                 if (TriggerOrInstantMode == true)
                 {
                     Write_Data(Reset_Trigger, Command_Reg_address);
                 }
-                Write_Data(SendOut_String_Mask, Send_Mask_address);
-                Write_Data(SendOut_String_Command, Command_Reg_address);
+                Write_Data(DAC_MASK, Send_Mask_address);
+                Write_Data(DAC_COMMAND_RAM, Command_Reg_address);
                 Write_Data(SendOut_End, RFTriggerDac_address);
                 if (TriggerOrInstantMode == true)
                 {
@@ -1037,10 +1035,9 @@
             }
             public void RfTriggerDac_Write()
             {
-                string SendOut_String_Mask = LPF_MASK;
                 string Reset_Trigger = "00000001";
 
-                Write_Data(SendOut_String_Mask, Send_Mask_address);
+                Write_Data(LPF_MASK, Send_Mask_address);
                 Write_Data(DAC_COMMAND_RAM, Command_Reg_address);
                 long regNum = (long)RfTriggerDacValue[1];
                 string SendOut_String = System.Convert.ToString(regNum, 16);
@@ -1077,7 +1074,6 @@
             }
             public double ABUS_Read_Voltage()
             {
-                string SendOut_String_Mask = LPF_MASK;
                 string Reset_Trigger = "00000001";
                 int ABUS_MUX_NUM = 16;
                 int ADC_AVG = 8;
@@ -1115,7 +1111,7 @@
                 }
                 Register_Debug mydebug = new Register_Debug();
                 Register_Debug.myFTDI = myFTDI;
-                mydebug.Write_Data(SendOut_String_Mask, mydebug.Debug_ABUS_address);
+                mydebug.Write_Data(LPF_MASK, mydebug.Debug_ABUS_address);
                 long tempreg = ABUS_MUX;
                 tempreg = tempreg << 1;
                 tempreg = tempreg + ABUS_READ;
@@ -1462,10 +1458,10 @@
                                 comb = inputfreq + IFfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     if (themixedvco % 25 == 0)
                                     {
-                                        themixedvco += (decimal)2.5;
+                                        themixedvco += 2.5m;
                                     }
                                     bbb = IFfreq;
                                     scc2Ndif = -bbb + themixedvco - inputfreq;
@@ -1476,7 +1472,7 @@
                                 comb = inputfreq + IFfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     scc2Ndif = -bbb + themixedvco - inputfreq;
                                     ccc = bbb * 2;
@@ -1487,7 +1483,7 @@
                                 comb = inputfreq + IFfreq - IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     scc2Ndif = bbb - themixedvco + inputfreq;
                                     ccc = bbb * 2;
@@ -1497,7 +1493,7 @@
                                 comb = inputfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     scc2Ndif = themixedvco - inputfreq;
                                     bbb = IFfreq;
                                     ccc = bbb * 2;
@@ -1507,10 +1503,10 @@
                                 comb = inputfreq - IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     if (themixedvco % 25 == 0)
                                     {
-                                        themixedvco += (decimal)2.5;
+                                        themixedvco += 2.5m;
                                     }
                                     scc2Ndif = inputfreq - themixedvco;
                                     bbb = IFfreq;
@@ -1522,7 +1518,7 @@
                                 comb = inputfreq - IFfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     scc2Ndif = bbb + themixedvco - inputfreq;
                                     ccc = bbb * 2;
@@ -1532,10 +1528,10 @@
                                 comb = inputfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     if (themixedvco % 25 == 0)
                                     {
-                                        themixedvco += (decimal)2.5;
+                                        themixedvco += 2.5m;
                                     }
                                     scc2Ndif = themixedvco - inputfreq;
                                     bbb = IFfreq;
@@ -1547,7 +1543,7 @@
                                 if (LOTuningMode == true)
                                 {
                                     comb = VCO2LO - inputfreq - IFfreq2nd;
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     ccc = (themixedvco + inputfreq + IFfreq2nd) / 2;
                                 }
@@ -1558,7 +1554,7 @@
                                 if (LOTuningMode == true)
                                 {
                                     comb = VCO2LO - inputfreq + IFfreq2nd;
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     ccc = (themixedvco + inputfreq - IFfreq2nd) / 2;
                                 }
@@ -1588,10 +1584,10 @@
                                 comb = inputfreq + IFfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     if (themixedvco % 25 == 0)
                                     {
-                                        themixedvco += (decimal)2.5;
+                                        themixedvco += 2.5m;
                                     }
                                     bbb = IFfreq;
                                     scc2Ndif = -bbb + themixedvco - inputfreq;
@@ -1602,7 +1598,7 @@
                                 comb = inputfreq + IFfreq + IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     scc2Ndif = -bbb + themixedvco - inputfreq;
                                     ccc = bbb * 2;
@@ -1613,7 +1609,7 @@
                                 comb = inputfreq + IFfreq - IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     scc2Ndif = bbb - themixedvco + inputfreq;
                                     ccc = bbb * 2;
@@ -1623,7 +1619,7 @@
                                 comb = inputfreq + IFfreq2nd + IFfreq;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     scc2Ndif = themixedvco - inputfreq - IFfreq;
                                     bbb = IFfreq;
                                     ccc = bbb * 2;
@@ -1633,10 +1629,10 @@
                                 comb = inputfreq + IFfreq - IFfreq2nd;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     if (themixedvco % 25 == 0)
                                     {
-                                        themixedvco += (decimal)2.5;
+                                        themixedvco += 2.5m;
                                     }
                                     scc2Ndif = inputfreq + IFfreq - themixedvco;
                                     bbb = IFfreq;
@@ -1648,7 +1644,7 @@
                                 comb = inputfreq - IFfreq2nd - IFfreq;
                                 if (LOTuningMode == true)
                                 {
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     scc2Ndif = -themixedvco + inputfreq - IFfreq;
                                     bbb = IFfreq;
                                     ccc = bbb * 2;
@@ -1660,7 +1656,7 @@
                                 if (LOTuningMode == true)
                                 {
                                     comb = VCO1LO - inputfreq + IFfreq - IFfreq2nd;
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     ccc = VCO1LO / 2;
                                     scc2Ndif = ccc * 2 - inputfreq + bbb - themixedvco;
@@ -1671,7 +1667,7 @@
                                 if (LOTuningMode == true)
                                 {
                                     comb = VCO1LO - inputfreq + IFfreq2nd;
-                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * (decimal)2.5;
+                                    themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
                                     bbb = IFfreq;
                                     ccc = VCO1LO / 2;
                                     scc2Ndif = themixedvco - ccc * 2 + inputfreq;
@@ -1814,7 +1810,7 @@
                     LO2_PLL_value[0] = (decimal)myLO_to_AT2.outputfreq[i];
                     LO2_PLL_value[6] = (decimal)myLO_to_AT2.vcoatt[i];
                     LO2_PLL_Output_set();
-                    AT2 = 0x10;
+                    AT2 = 16;
                     RfControl_Write();
                     double vea0 = ABUS_Read_Voltage();
                     double upatt = 31.5;
@@ -1834,7 +1830,7 @@
                             upatt = AT2;
                         else
                             downatt = AT2;
-                        AT2 = (int)(upatt + downatt) * 2 / 2.0 / 2.0;
+                        AT2 = (int)(upatt + downatt) / 2.0;
                         RfControl_Write();
                         Thread.Sleep(10);
                         vea0 = ABUS_Read_Voltage();
@@ -2412,7 +2408,7 @@
                         return DataBuffer;
                     }
                     temp = temp << REGISTER_BYTE_LENGTH * 8;
-                    temp = (long)(temp + (System.Convert.ToInt64(DataBuffer_string, 16)));
+                    temp = temp + System.Convert.ToInt64(DataBuffer_string, 16);
                     DataBuffer = new byte[DATABUFFER_BYTE_LENGTH];
                     temp <<= 3;
 

@@ -630,8 +630,8 @@
                 double fftemp;
                 int h;
                 int div22;
-                int div22b2;
-                int div22bb;
+                int FRAC;
+                int N;
                 int acb = 0;
                 int swvco = 0;
                 int btrim;
@@ -729,10 +729,10 @@
                     SendOut_Data[2] = ComLODataHMC(LO_WRITE, 0x05, 0);
                 }
 
-                div22bb = (int)(fftemp * R / fpfd);
-                div22b2 = (int)(16777216 * R * (fftemp - fpfd * div22bb / R) / fpfd + 0.5);
-                SendOut_Data[3] = ComLODataHMC(LO_WRITE, 0x03, div22bb);
-                SendOut_Data[4] = ComLODataHMC(LO_WRITE, 0x04, div22b2);
+                N = (int)(fftemp * R / fpfd);
+                FRAC = (int)(16777216 * R * (fftemp - fpfd * N / R) / fpfd + 0.5);
+                SendOut_Data[3] = ComLODataHMC(LO_WRITE, 0x03, N);
+                SendOut_Data[4] = ComLODataHMC(LO_WRITE, 0x04, FRAC);
                 if (div22 == 1)
                 {
                     SendOut_Data[1] = ComLODataHMC(LO_WRITE, 0x05, 24);
@@ -1371,10 +1371,10 @@
                 decimal comb = 50;
                 decimal VCO1LO = 6800;
                 decimal VCO2LO = 6795;
-                decimal ccc = 6795;
-                decimal bbb = 1697.5m;
+                decimal LO1freq = 6795;
+                decimal IFfreq1st = 1697.5m;
                 decimal themixedvco = 50;
-                decimal scc2Ndif = 300;
+                decimal IFfreq2ndTuned = 300;
                 BandCheck();  
                 switch (mDNCBoardVersion)
                 {
@@ -1463,9 +1463,9 @@
                                     {
                                         themixedvco += 2.5m;
                                     }
-                                    bbb = IFfreq;
-                                    scc2Ndif = -bbb + themixedvco - inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = -IFfreq1st + themixedvco - inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 2:
@@ -1473,9 +1473,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    scc2Ndif = -bbb + themixedvco - inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = -IFfreq1st + themixedvco - inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 1:
@@ -1484,9 +1484,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    scc2Ndif = bbb - themixedvco + inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = IFfreq1st - themixedvco + inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;                            
                             case 4:
@@ -1494,9 +1494,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    scc2Ndif = themixedvco - inputfreq;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = themixedvco - inputfreq;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 5:
@@ -1508,9 +1508,9 @@
                                     {
                                         themixedvco += 2.5m;
                                     }
-                                    scc2Ndif = inputfreq - themixedvco;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = inputfreq - themixedvco;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 6:
@@ -1519,9 +1519,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    scc2Ndif = bbb + themixedvco - inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = IFfreq1st + themixedvco - inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 7 :
@@ -1533,9 +1533,9 @@
                                     {
                                         themixedvco += 2.5m;
                                     }
-                                    scc2Ndif = themixedvco - inputfreq;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = themixedvco - inputfreq;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 9:
@@ -1544,8 +1544,8 @@
                                 {
                                     comb = VCO2LO - inputfreq - IFfreq2nd;
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    ccc = (themixedvco + inputfreq + IFfreq2nd) / 2;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = (themixedvco + inputfreq + IFfreq2nd) / 2;
                                 }
                                 break;
                             case 10:
@@ -1555,8 +1555,8 @@
                                 {
                                     comb = VCO2LO - inputfreq + IFfreq2nd;
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    ccc = (themixedvco + inputfreq - IFfreq2nd) / 2;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = (themixedvco + inputfreq - IFfreq2nd) / 2;
                                 }
                                 break;
                             default:
@@ -1589,9 +1589,9 @@
                                     {
                                         themixedvco += 2.5m;
                                     }
-                                    bbb = IFfreq;
-                                    scc2Ndif = -bbb + themixedvco - inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = -IFfreq1st + themixedvco - inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 2:
@@ -1599,9 +1599,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    scc2Ndif = -bbb + themixedvco - inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = -IFfreq1st + themixedvco - inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 1:
@@ -1610,9 +1610,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    scc2Ndif = bbb - themixedvco + inputfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq1st = IFfreq;
+                                    IFfreq2ndTuned = IFfreq1st - themixedvco + inputfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 4:
@@ -1620,9 +1620,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    scc2Ndif = themixedvco - inputfreq - IFfreq;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = themixedvco - inputfreq - IFfreq;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 5:
@@ -1634,9 +1634,9 @@
                                     {
                                         themixedvco += 2.5m;
                                     }
-                                    scc2Ndif = inputfreq + IFfreq - themixedvco;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = inputfreq + IFfreq - themixedvco;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 6:
@@ -1645,9 +1645,9 @@
                                 if (LOTuningMode == true)
                                 {
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    scc2Ndif = -themixedvco + inputfreq - IFfreq;
-                                    bbb = IFfreq;
-                                    ccc = bbb * 2;
+                                    IFfreq2ndTuned = -themixedvco + inputfreq - IFfreq;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = IFfreq1st * 2;
                                 }
                                 break;
                             case 8:
@@ -1657,9 +1657,9 @@
                                 {
                                     comb = VCO1LO - inputfreq + IFfreq - IFfreq2nd;
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    ccc = VCO1LO / 2;
-                                    scc2Ndif = ccc * 2 - inputfreq + bbb - themixedvco;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = VCO1LO / 2;
+                                    IFfreq2ndTuned = LO1freq * 2 - inputfreq + IFfreq1st - themixedvco;
                                 }
                                 break;
                             case 10:
@@ -1668,9 +1668,9 @@
                                 {
                                     comb = VCO1LO - inputfreq + IFfreq2nd;
                                     themixedvco = (decimal)Math.Floor((double)comb / 2.5 + 0.5) * 2.5m;
-                                    bbb = IFfreq;
-                                    ccc = VCO1LO / 2;
-                                    scc2Ndif = themixedvco - ccc * 2 + inputfreq;
+                                    IFfreq1st = IFfreq;
+                                    LO1freq = VCO1LO / 2;
+                                    IFfreq2ndTuned = themixedvco - LO1freq * 2 + inputfreq;
                                 }
                                 break;
                             default:
@@ -1681,10 +1681,10 @@
                 }
                 if ((DNCBoardVersion == BoardVersion.Cannon20 || DNCBoardVersion == BoardVersion.Cannon25) && LOTuningMode == true)
                 {
-                    mCFoutputFreq = (double)scc2Ndif;
+                    mCFoutputFreq = (double)IFfreq2ndTuned;
                     LO2_PLL_value[0] = themixedvco;
                     LO2_PLL_Output_set();
-                    LO1_value[0] = ccc;
+                    LO1_value[0] = LO1freq;
                     LO1_Output_set();
                 }
                 else

@@ -3,11 +3,11 @@ using System.IO;
 using Agilent.NPIM943X.Downconverter;
 using Xunit;
 
-// One short test for each job J1-J10, through Register_Analyzer with the adapter stand-in behind it.
+// One short test for each job of the library, through Register_Analyzer with the adapter stand-in behind it.
 public class JobTests : AnalyzerTestBase
 {
     [Fact]
-    public void J1_InitialisePowersUpBoardsAndLoadsAT2Table()
+    public void InitialisePowersUpBoardsAndLoadsAT2Table()
     {
         Register_Analyzer.myLO_to_AT2.outputfreq = null;
 
@@ -21,7 +21,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J2_WrittenRegisterReadsBack()
+    public void WrittenRegisterReadsBack()
     {
         Assert.Equal(1, analyzer.Write_Data("1234abcd", 0x10));
         Assert.Equal(1, analyzer.Write_Data("F", 0x11));
@@ -31,7 +31,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J3_TuneBeagle20To2400MHz()
+    public void TuneBeagle20To2400MHz()
     {
         analyzer.inputfreq = 2400;
         analyzer.InputFreq_to_Channelswitch();
@@ -45,7 +45,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J4_LO1RegistersFromLO1Value()
+    public void LO1RegistersFromLO1Value()
     {
         Register_Analyzer.LO1_value[0] = 3412.5m;
 
@@ -60,7 +60,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J5_LO2OutputAndReadback()
+    public void LO2OutputAndReadback()
     {
         analyzer.LO2_PLL_Write();
         Assert.Equal(0x083476D6u, Reg(analyzer.LO2_PLL_address));
@@ -80,7 +80,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J6_LO2VcoCalibrationWritesTableThatCompensates()
+    public void LO2VcoCalibrationWritesTableThatCompensates()
     {
         string calcsv = Csv("Analyzer_LOcaldata.csv");
         try
@@ -117,7 +117,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J7_AT2TableOfTheBoardIsUsedAndCalibrated()
+    public void AT2TableOfTheBoardIsUsedAndCalibrated()
     {
         string calcsv = Csv("DNCAT2_Cannon20.csv");
         string saved = File.ReadAllText(calcsv);
@@ -151,7 +151,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J8_ReferenceStateAndTrigger()
+    public void ReferenceStateAndTrigger()
     {
         analyzer.ReferenceStateSet();
         Assert.Equal(0x239800u, Reg(analyzer.RfAtten_address));
@@ -167,7 +167,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J9_DacValuesAndTriggerOut()
+    public void DacValuesAndTriggerOut()
     {
         try
         {
@@ -197,7 +197,7 @@ public class JobTests : AnalyzerTestBase
     }
 
     [Fact]
-    public void J10_AbusReadsVoltsThroughDebugBoard()
+    public void AbusReadsVoltsThroughDebugBoard()
     {
         debug.Write_Data("00000001", debug.Status_Reg_address);
         debug.Write_Data("00009000", debug.ABUS_Value_address);

@@ -18,6 +18,13 @@ public class JobTests : AnalyzerTestBase
         Assert.Equal(0x1B0000u, Reg(analyzer.DAC_RAM_address));
         Assert.Equal(119, Register_Analyzer.myLO_to_AT2.outputfreq.Length);
         Assert.Equal(16, analyzer.AT2);
+
+        analyzer.LOTuningMode = false;
+        Assert.Equal(6800m, Register_Analyzer.LO1_value[0]);
+        analyzer.Close_Analyzer(true);
+        Register_Analyzer.LO1_value[0] = 3400;
+        analyzer.LOTuningMode = false;
+        Assert.Equal(3400m, Register_Analyzer.LO1_value[0]);
     }
 
     [Fact]

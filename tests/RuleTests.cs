@@ -109,6 +109,8 @@ public class RuleTests : AnalyzerTestBase
 
         Assert.Equal(119, Register_Analyzer.myLO_to_AT2.outputfreq.Length);
         Assert.Equal(BoardVersion.Beagle22, analyzer.DNCBoardVersion);
+        analyzer.IsBealge22HW = false;
+        Assert.Equal(BoardVersion.Beagle20, analyzer.DNCBoardVersion);
     }
 
     [Fact]

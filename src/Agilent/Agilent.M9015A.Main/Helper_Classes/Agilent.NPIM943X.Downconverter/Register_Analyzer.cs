@@ -113,6 +113,8 @@
                     mIsBealge22HW = value;
                     if( value == true )
                         mDNCBoardVersion = BoardVersion.Beagle22;
+                    else if( mDNCBoardVersion == BoardVersion.Beagle22 )
+                        mDNCBoardVersion = BoardVersion.Beagle20;
                     VCOfreq_to_AT2_cal_data_read();
                 }
             }
@@ -379,6 +381,7 @@
                 {
                     Register_Debug myDebug = new Register_Debug();
                     Register_Debug.myFTDI = myFTDI;
+                    mDNCConnected = true;
                     VCOfreq_to_AT2_cal_data_read();
 
                     myDebug.Write_Data("0000001D", myDebug.Board_Control_address);
@@ -446,6 +449,7 @@
             }
             public void Close_Analyzer(bool bCatchException)
             {
+                mDNCConnected = false;
                 myFTDI.FDTI_close(bCatchException);
             }
             public void LO1_Write()
@@ -722,6 +726,7 @@
                     catch (Exception ex)
                     {
                         MessageBox.Show("LO cal data compensated error" + ex);
+                        SendOut_Data[2] = ComLODataHMC(LO_WRITE, 0x05, 0);
                     }
                 }
                 else
@@ -818,6 +823,8 @@
                 if (regbusy == 0)
                 {
                     MessageBox.Show("Read Status Register failed");
+                    Write_Data("0", RFUtility_address);  //Disable spi clock
+                    Write_Data(MR_save, Mode_Reg_address);
                     return "";
                 }
                 
@@ -838,6 +845,7 @@
                 catch (Exception ce)
                 {
                     MessageBox.Show("csv\\Analyzer_LOsetting.csv file error" + ce.ToString());
+                    return;
                 }
 
                 int caldata_size = ((int)((myLOcal.endfreq - myLOcal.startfreq) / myLOcal.freqstep)) + 1;
@@ -1824,6 +1832,7 @@
                         {
                             errormsg = string.Format(" LO2 frequency " + "{0}" + " can't be adjusted to required level " + "{1}-{2}" + " V", myLO_to_AT2.outputfreq[i], myLO_to_AT2.abuslowlimit[i], myLO_to_AT2.abushighlimit[i]);
                             MessageBox.Show(errormsg);
+                            AT2Calibratedflag = true;
                             return false;
                         }
                         if (vea0 < myLO_to_AT2.abuslowlimit[i])
